@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour yet; lifecycle methods are empty.
+/// </summary>
+public class HexagonGrid : MonoBehaviour
+{
+	void Start()
+	{
+
+	}
+	
+	void Update ()
+	{
+
+	}
+}
