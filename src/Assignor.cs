@@ -111,9 +111,10 @@ public class Assignor : MonoBehaviour {
 			Vector3 hpos = hit.gameObject.transform.position;
 			
 			// Red tiles skip arm matching on either side, so a bomb can go next to anything and
-			// anything next to a bomb.
-			if ( RelevantHexagon.hexColour == Hexagon.HexColour.Red ||
-				 oHex.hexColour == Hexagon.HexColour.Red ) {
+			// anything next to a bomb; a tile on the spot itself still makes it taken.
+			bool onSpot = Mathf.Abs(targpos.y-hpos.y) < 0.05 && Mathf.Abs(targpos.x-hpos.x) < 0.05;
+			if ( !onSpot && ( RelevantHexagon.hexColour == Hexagon.HexColour.Red ||
+				 oHex.hexColour == Hexagon.HexColour.Red ) ) {
 				// Can place
 			} else {
 			

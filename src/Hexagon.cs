@@ -238,10 +238,13 @@ public class Hexagon : MonoBehaviour {
 			}
 			
 			Collider2D[] hits = Physics2D.OverlapCircleAll(transform.position,0.5f);
-			// Subtracting one leaves the other tiles plus the cursor if it overlaps; 3 or more
+			// Subtracting one leaves the other tiles, and the cursor is no neighbour; 3 or more
 			// neighbours gives a negative chance, so the tile survives.
 			int nc = hits.Length-1;
 			// Hits also contains the hit object
+			foreach (Collider2D hit in hits) {
+				if ( hit.gameObject.name == "mouse" ) { nc--; }
+			}
 			
 			float fProb = -0.05f;
 			

@@ -197,14 +197,14 @@ public class Mouseagon : MonoBehaviour
 	*/
 	void SpawnRed(float fProb) {
 		
-		// Loops until a spot touches at least one tile without overlapping one (centre within
-		// about 0.245); with no such spot it never ends.
+		// Tries spots until one touches at least one tile without overlapping one (centre within
+		// about 0.245); after 1000 tries with no such spot, as on an empty board, it places none.
 		if ( Random.value > fProb ) {
 			return;
 		}
 		
 		bool ok = false;
-		while ( !ok ) {
+		for ( int tries = 0; !ok && tries < 1000; tries++ ) {
 			
 			Vector3 hex = RandomValidHexPos();
 			

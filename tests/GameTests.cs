@@ -181,11 +181,13 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J9_GameOverShowsOnceNoPlacedTileIsLeft() {
+	public void J9_GameOverShowsOnceNoPlacedTileIsLeftAndStays() {
 		Play("wait 1.2");
 		Assert.DoesNotContain("GameOver ", Example.Screen());
 		Place(Hexagon.HexColour.Red, "654 400");
 		Play("wait 1.2");
+		Assert.Contains("GameOver 0.00 0.00 GameOver", Example.Screen());
+		Play("wait 30");
 		Assert.Contains("GameOver 0.00 0.00 GameOver", Example.Screen());
 	}
 }
