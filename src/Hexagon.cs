@@ -125,11 +125,11 @@ public class Hexagon : MonoBehaviour {
 		SpriteRenderer spriteRend = GetComponent<SpriteRenderer>();
 		
 		if ( hexColour == HexColour.Green ) {
-			spriteRend.sprite = (Sprite)Resources.Load<Sprite>("Hexagons/g0");
+			spriteRend.sprite = Resources.Load<Sprite>("Hexagons/g0");
 		} else if ( hexColour == HexColour.Red ) {
-			spriteRend.sprite = (Sprite)Resources.Load<Sprite>("Hexagons/red");
+			spriteRend.sprite = Resources.Load<Sprite>("Hexagons/red");
 		} else {
-			spriteRend.sprite = (Sprite)Resources.Load<Sprite>("Hexagons/0");
+			spriteRend.sprite = Resources.Load<Sprite>("Hexagons/0");
 		}
 		
 		for ( int i = 0; i < 6; i++ ) {
@@ -138,15 +138,15 @@ public class Hexagon : MonoBehaviour {
 			
 			if ( i == 0 ) {
 				if ( hexColour == HexColour.Yellow ) {
-					arm.sprite = (Sprite)Resources.Load<Sprite>("Hexagons/6");
+					arm.sprite = Resources.Load<Sprite>("Hexagons/6");
 				} else if ( hexColour == HexColour.Green ) {
-					arm.sprite = (Sprite)Resources.Load<Sprite>("Hexagons/g6");
+					arm.sprite = Resources.Load<Sprite>("Hexagons/g6");
 				}
 			} else {
 				if ( hexColour == HexColour.Yellow ) {
-					arm.sprite = (Sprite)Resources.Load<Sprite>("Hexagons/"+i);
+					arm.sprite = Resources.Load<Sprite>("Hexagons/"+i);
 				} else if ( hexColour == HexColour.Green ) {
-					arm.sprite = (Sprite)Resources.Load<Sprite>("Hexagons/g"+i);
+					arm.sprite = Resources.Load<Sprite>("Hexagons/g"+i);
 				}
 			}
 			
