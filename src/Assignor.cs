@@ -99,7 +99,6 @@ public class Assignor : MonoBehaviour {
 		// every hit counts as adjacent.
 		Collider2D[] hits = Physics2D.OverlapCircleAll(pos,0.5f);
 		int hitcount = 0;
-		Vector3 targpos = pos;
 		bool connected = false;
 		
 		foreach (Collider2D hit in hits) {
@@ -112,7 +111,7 @@ public class Assignor : MonoBehaviour {
 			
 			// Red tiles skip arm matching on either side, so a bomb can go next to anything and
 			// anything next to a bomb; a tile on the spot itself still makes it taken.
-			bool onSpot = Mathf.Abs(targpos.y-hpos.y) < 0.05 && Mathf.Abs(targpos.x-hpos.x) < 0.05;
+			bool onSpot = Mathf.Abs(pos.y-hpos.y) < 0.05 && Mathf.Abs(pos.x-hpos.x) < 0.05;
 			if ( !onSpot && ( RelevantHexagon.hexColour == Hexagon.HexColour.Red ||
 				 oHex.hexColour == Hexagon.HexColour.Red ) ) {
 				// Can place
@@ -120,11 +119,11 @@ public class Assignor : MonoBehaviour {
 			
 				// Same row within a small tolerance; an equal x as well means the spot is already
 				// taken.
-				if ( Mathf.Abs(targpos.y-hpos.y) < 0.05 ) {
+				if ( Mathf.Abs(pos.y-hpos.y) < 0.05 ) {
 					// Directly on the x line
-					if ( Mathf.Abs(targpos.x-hpos.x) < 0.05 ) {
+					if ( Mathf.Abs(pos.x-hpos.x) < 0.05 ) {
 						return 2;
-					} else if ( targpos.x < hpos.x ) {
+					} else if ( pos.x < hpos.x ) {
 						// To my left
 						if ( RelevantHexagon.handles[1] != oHex.handles[4] ) {
 							return 2;
@@ -141,9 +140,9 @@ public class Assignor : MonoBehaviour {
 							connected = true;
 						}
 					}
-				} else if ( targpos.y > hpos.y ) {
+				} else if ( pos.y > hpos.y ) {
 					// Above me
-					if ( targpos.x < hpos.x ) {
+					if ( pos.x < hpos.x ) {
 						if ( RelevantHexagon.handles[2] != oHex.handles[5] ) {
 							return 2;
 						}
@@ -160,7 +159,7 @@ public class Assignor : MonoBehaviour {
 					}
 				} else {
 					// Below me
-					if ( targpos.x < hpos.x ) {
+					if ( pos.x < hpos.x ) {
 						if ( RelevantHexagon.handles[0] != oHex.handles[3] ) {
 							return 2;
 						}
