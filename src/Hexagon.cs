@@ -101,18 +101,18 @@ public class Hexagon : MonoBehaviour {
 		handles[5] = Random.value >= fHandleProbability;
 		
 		int iSelected = 0;
-		foreach ( bool brush in handles ) {
-			if ( brush ) {
+		foreach ( bool handle in handles ) {
+			if ( handle ) {
 				iSelected++;
 			}
 		}
 		
 		// Ensure at least one side
 		if ( iSelected == 0 ) {
-			int boo = Random.Range(0,6);
-			handles[boo] = true;
-			boo = Random.Range(0,6);
-			handles[boo] = true;
+			int side = Random.Range(0,6);
+			handles[side] = true;
+			side = Random.Range(0,6);
+			handles[side] = true;
 		}
 		
 		if ( bValid ) {
