@@ -35,10 +35,9 @@ public class Mouseagon : MonoBehaviour
 		float aky = v3.y/Tly;
 		aky = Mathf.Round(aky);
 		
-		bool even = true;
-		// The name is reversed: "even" is true for odd rows, which are the shifted ones.
+		bool odd = true;
 		if ( (aky % 2f) == 0 ) {
-			even = false;
+			odd = false;
 		}
 		
 		gridy = (int)aky;
@@ -46,7 +45,7 @@ public class Mouseagon : MonoBehaviour
 		aky *= Tly;
 		
 		float akx = v3.x;
-		if ( even ) {
+		if ( odd ) {
 			akx += Tlx/2f;
 		}
 		
@@ -57,7 +56,7 @@ public class Mouseagon : MonoBehaviour
 		
 		akx *= Tlx;
 		
-		if ( even ) {
+		if ( odd ) {
 			akx -= Tlx/2f;
 		}
 		
@@ -68,7 +67,7 @@ public class Mouseagon : MonoBehaviour
 		// The bounds give a hexagonal board outline; outside it the cursor stays where it last
 		// was.
 		bool valid = true;
-		if ( even ) {
+		if ( odd ) {
 			if ( gridy > 8 || gridy < -8 ) {
 				valid = false;
 			} else if ( gridy == 7 ) {
@@ -255,9 +254,9 @@ public class Mouseagon : MonoBehaviour
 			float aky = vRand.y/Tly;
 			aky = Mathf.Round(aky);
 			
-			bool even = true;
+			bool odd = true;
 			if ( (aky % 2f) == 0 ) {
-				even = false;
+				odd = false;
 			}
 			
 			gridy = (int)aky;
@@ -265,7 +264,7 @@ public class Mouseagon : MonoBehaviour
 			aky *= Tly;
 			
 			float akx = vRand.x;
-			if ( even ) {
+			if ( odd ) {
 				akx += Tlx/2f;
 			}
 			
@@ -276,7 +275,7 @@ public class Mouseagon : MonoBehaviour
 			
 			akx *= Tlx;
 			
-			if ( even ) {
+			if ( odd ) {
 				akx -= Tlx/2f;
 			}
 			
@@ -285,7 +284,7 @@ public class Mouseagon : MonoBehaviour
 			vRand.z = transform.position.z;
 			
 			valid = true;
-			if ( even ) {
+			if ( odd ) {
 				if ( gridy > 8 || gridy < -8 ) {
 					valid = false;
 				} else if ( gridy == 7 ) {
