@@ -22,7 +22,7 @@ public class Mouseagon : MonoBehaviour
 	{
 		// Caculate mouse position, lock to hexagonal grid and move
 		Vector3 mousepos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.nearClipPlane);
-		Vector3 v3 = Camera.main.ScreenToWorldPoint(mousepos);
+		Vector3 worldpos = Camera.main.ScreenToWorldPoint(mousepos);
 		
 		int gridx = 0;
 		int gridy = 0;
@@ -32,37 +32,37 @@ public class Mouseagon : MonoBehaviour
 		
 		// Rows are 0.47 apart; odd rows are shifted half a cell (0.27). For y=0.5: row 1, odd, so
 		// x=0.3 becomes round(0.57/0.54)=1, then 0.54-0.27=0.27.
-		float aky = v3.y/Tly;
-		aky = Mathf.Round(aky);
+		float snapy = worldpos.y/Tly;
+		snapy = Mathf.Round(snapy);
 		
 		bool odd = true;
-		if ( (aky % 2f) == 0 ) {
+		if ( (snapy % 2f) == 0 ) {
 			odd = false;
 		}
 		
-		gridy = (int)aky;
+		gridy = (int)snapy;
 		
-		aky *= Tly;
+		snapy *= Tly;
 		
-		float akx = v3.x;
+		float snapx = worldpos.x;
 		if ( odd ) {
-			akx += Tlx/2f;
+			snapx += Tlx/2f;
 		}
 		
-		akx /= Tlx;
-		akx = Mathf.Round(akx);
+		snapx /= Tlx;
+		snapx = Mathf.Round(snapx);
 		
-		gridx = (int)akx;
+		gridx = (int)snapx;
 		
-		akx *= Tlx;
+		snapx *= Tlx;
 		
 		if ( odd ) {
-			akx -= Tlx/2f;
+			snapx -= Tlx/2f;
 		}
 		
-		v3.x = akx;
-		v3.y = aky;
-		v3.z = transform.position.z;
+		worldpos.x = snapx;
+		worldpos.y = snapy;
+		worldpos.z = transform.position.z;
 		
 		// The bounds give a hexagonal board outline; outside it the cursor stays where it last
 		// was.
@@ -112,7 +112,7 @@ public class Mouseagon : MonoBehaviour
 		}
 		
 		if ( valid ) {
-			transform.position = v3;
+			transform.position = worldpos;
 		}
 
 		// Make it transparent once we release
@@ -251,36 +251,36 @@ public class Mouseagon : MonoBehaviour
 			float Tly = 0.47f;
 			float Tlx = 0.54f;
 			
-			float aky = vRand.y/Tly;
-			aky = Mathf.Round(aky);
+			float snapy = vRand.y/Tly;
+			snapy = Mathf.Round(snapy);
 			
 			bool odd = true;
-			if ( (aky % 2f) == 0 ) {
+			if ( (snapy % 2f) == 0 ) {
 				odd = false;
 			}
 			
-			gridy = (int)aky;
+			gridy = (int)snapy;
 			
-			aky *= Tly;
+			snapy *= Tly;
 			
-			float akx = vRand.x;
+			float snapx = vRand.x;
 			if ( odd ) {
-				akx += Tlx/2f;
+				snapx += Tlx/2f;
 			}
 			
-			akx /= Tlx;
-			akx = Mathf.Round(akx);
+			snapx /= Tlx;
+			snapx = Mathf.Round(snapx);
 			
-			gridx = (int)akx;
+			gridx = (int)snapx;
 			
-			akx *= Tlx;
+			snapx *= Tlx;
 			
 			if ( odd ) {
-				akx -= Tlx/2f;
+				snapx -= Tlx/2f;
 			}
 			
-			vRand.x = akx;
-			vRand.y = aky;
+			vRand.x = snapx;
+			vRand.y = snapy;
 			vRand.z = transform.position.z;
 			
 			valid = true;
