@@ -59,7 +59,7 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J1_OffersThreeCandidatesWithTheirSprites() {
+	public void OffersThreeCandidatesWithTheirSprites() {
 		string screen = Example.Screen();
 		Assert.Contains("Hexagon 5.14 -3.67 Hexagons/", screen);
 		Assert.Contains("Hexagon 4.68 -2.90 Hexagons/", screen);
@@ -76,13 +76,13 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J2_ClickingACandidatePutsTheMarkerUnderIt() {
+	public void ClickingACandidatePutsTheMarkerUnderIt() {
 		Play("move 1068 110", "down", "up");
 		Assert.Contains("Assignor/RelevantMarker 4.68 -2.90 RelevantMarker", Example.Screen());
 	}
 	
 	[Fact]
-	public void J3_CursorFollowsThePointerAndHidesWhenItLeaves() {
+	public void CursorFollowsThePointerAndHidesWhenItLeaves() {
 		Play("move 654 400");
 		Assert.Contains("mouse 0.54 0.00 mouse 0.87 0.87 0.87 1.00", Example.Screen());
 		Play("move 1114 33");
@@ -103,7 +103,7 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J4_PlacesACopyOfTheSelectedCandidateAndOffersAnew() {
+	public void PlacesACopyOfTheSelectedCandidateAndOffersAnew() {
 		Hexagon[] offer = Tiles(Hexagon.State.Unallocated);
 		Assert.Equal(Placed, Place(Hexagon.HexColour.Green, "654 400", 4).g);
 		string screen = Example.Screen();
@@ -129,7 +129,7 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J5_RedClearsYellowNeighboursButNotGreenAndRedsMaySpawn() {
+	public void RedClearsYellowNeighboursButNotGreenAndRedsMaySpawn() {
 		Hexagon first = Tiles(Hexagon.State.Allocated)[0];
 		Place(Hexagon.HexColour.Green, "654 400", 4);
 		Play("wait 0.2");
@@ -148,7 +148,7 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J6_ARedComesAfter30SecondsWithoutAPlacement() {
+	public void ARedComesAfter30SecondsWithoutAPlacement() {
 		Play("wait 20");
 		Place(Hexagon.HexColour.Yellow, "654 400", 4);
 		Play("wait 11");
@@ -158,7 +158,7 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J7_TutorialMessagesFollowSelectionPlacementAndClicks() {
+	public void TutorialMessagesFollowSelectionPlacementAndClicks() {
 		Assert.Contains("msg1 ", Example.Screen());
 		Play("move 1114 33", "down", "up");
 		Assert.DoesNotContain("msg1 ", Example.Screen());
@@ -172,7 +172,7 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J8_SplodeRemovesItselfAfterTwoSeconds() {
+	public void SplodeRemovesItselfAfterTwoSeconds() {
 		Place(Hexagon.HexColour.Red, "654 400");
 		Play("wait 0.2");
 		Assert.Contains("Splode 0.54 0.00 Splode", Example.Screen());
@@ -181,7 +181,7 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void J9_GameOverShowsOnceNoPlacedTileIsLeftAndStays() {
+	public void GameOverShowsOnceNoPlacedTileIsLeftAndStays() {
 		Play("wait 1.2");
 		Assert.DoesNotContain("GameOver ", Example.Screen());
 		Place(Hexagon.HexColour.Red, "654 400");
